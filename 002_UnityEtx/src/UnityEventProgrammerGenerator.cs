@@ -79,7 +79,9 @@ namespace UnityEtx
 
 			if (name == "Description")
 			{
-				Description = reader.Value;
+				// ReadString leaves the reader on the end tag, so ProcessElements goes on to the
+				// next sibling
+				Description = reader.ReadString();
 			}
 			else if (name == "PartB")
 			{
@@ -328,7 +330,7 @@ namespace UnityEtx
 
 			if ( name == "Description")
 			{
-				Description = reader.Value;
+				Description = reader.ReadString();
 			};
 
 			return true;
