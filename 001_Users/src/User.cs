@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using UnityAOT;
 using UnityPlugin;
@@ -104,6 +105,87 @@ namespace Users
 		Exclusive,
 		Private,
 		Shared
+	}
+
+	/// <summary>
+	/// Filled by the plug-in through out; the strings are fixed UTF-16 buffers inside the struct,
+	/// so the marshaller frees nothing native.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct CommonProfile
+	{
+		public int Id;
+		public ProfileFlags Flags;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 64)]
+		public string XboxUserId;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 64)]
+		public string Gamertag;
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	public struct PlatformProfile
+	{
+		public XboxOneAgeGroup AgeGroup;
+	}
+
+	/// <summary>
+	/// A signed-in user, read from the plug-in at its index. UsersManager keeps Index current and
+	/// tells the User of its own display info change and removal.
+	/// </summary>
+	public class User
+	{
+		public int Id { get; private set; }
+		public int Index { get; set; }
+		/// <summary>
+		/// The Xbox user id.
+		/// </summary>
+		public string UID { get; private set; }
+		public string Gamertag { get; private set; }
+		public bool IsSignedIn { get; private set; }
+		public bool IsGuest { get; private set; }
+		public List<UInt64> pairedControllerIds;
+
+		public event OnUserObjectHasChangedDelegate OnDisplayInfoChanged;
+		public event OnUserObjectHasChangedDelegate OnUserRemoved;
+
+		public User(int index)
+		{
+			Index = index;
+			Refresh();
+		}
+
+		/// <summary>
+		/// Reads the profile and the paired controllers at Index again.
+		/// </summary>
+		public void Refresh()
+		{
+			CommonProfile profile;
+			if (UsersManager.GetCommonProfile(Index, out profile))
+			{
+				Id = profile.Id;
+				UID = profile.XboxUserId;
+				Gamertag = profile.Gamertag;
+				IsSignedIn = (profile.Flags & ProfileFlags.kIsSignedIn) != 0;
+				IsGuest = (profile.Flags & ProfileFlags.kIsGuest) != 0;
+			}
+			pairedControllerIds = UsersManager.GetPairedControllerIds(Index);
+		}
+
+		public void NotifyOfDisplayInfoChange()
+		{
+			if (OnDisplayInfoChanged != null)
+			{
+				OnDisplayInfoChanged(Id);
+			}
+		}
+
+		public void NotifyOfUserRemoval()
+		{
+			if (OnUserRemoved != null)
+			{
+				OnUserRemoved(Id);
+			}
+		}
 	}
 
 	public class Picture
