@@ -102,6 +102,43 @@ class Program
 		UsersStub.UsersStub_SetAppCurrentUser(alice);
 		Console.WriteLine("   A throwing subscriber was logged: {0}", UsersStub.GetLastLog().Split('\n')[0]);
 
+		Console.WriteLine("Services, asked by Alice");
+		string bobXuid = UsersManager.FindUserById(bob).UID, carolXuid = "2533274800000003";
+		ProfileService.GetUserProfileAsync(alice, bobXuid, op => Console.WriteLine("   GetUserProfileAsync: {0} {1}", op.Result.XboxUserId, op.Result.Gamertag));
+		ProfileService.GetUserProfilesAsync(alice, new[] { bobXuid, carolXuid }, op => Console.WriteLine("   GetUserProfilesAsync: {0}", string.Join(", ", op.Result.Select(p => p.Gamertag))));
+		ProfileService.GetUserProfilesAsync(alice, null, op => Console.WriteLine("   GetUserProfilesAsync(null): {0} profile(s)", op.Result.Length));
+		ProfileService.GetUserProfileAsync(alice, "42", op => Console.WriteLine("   GetUserProfileAsync(unknown): succeeded {0}, 0x{1:X8}", op.Succeeded, op.HResult));
+		var notStarted = ProfileService.GetUserProfileAsync(carol, bobXuid, null);
+		Console.WriteLine("   asked by signed-out Carol: complete {0}, succeeded {1}", notStarted.IsComplete, notStarted.Succeeded);
+
+		UsersStub.UsersStub_SetMuteList(alice, new[] { bobXuid }, 1);
+		UsersStub.UsersStub_SetAvoidList(alice, new[] { carolXuid }, 1);
+		PrivacyService.GetMuteListAsync(alice, op => Console.WriteLine("   GetMuteListAsync: [{0}]", string.Join(", ", op.Result)));
+		PrivacyService.GetAvoidListAsync(alice, op => Console.WriteLine("   GetAvoidListAsync: [{0}]", string.Join(", ", op.Result)));
+		PrivacyService.CheckPermissionWithTargetUserAsync(alice, "CommunicateUsingVoice", bobXuid, op => Console.WriteLine("   CheckPermission CommunicateUsingVoice with Bob: allowed {0} [{1}]",
+			op.Result.IsAllowed, string.Join(", ", op.Result.DenyReasons.Select(r => r.Reason))));
+		PrivacyService.CheckMultiplePermissionsWithMultipleTargetUsersAsync(alice, new[] { "CommunicateUsingText", "PlayMultiplayer" }, new[] { bobXuid, carolXuid }, op =>
+		{
+			foreach (var target in op.Result)
+				foreach (var item in target.Items)
+					Console.WriteLine("   CheckMultiplePermissions {0} {1}: allowed {2} [{3}]", target.XboxUserId, item.PermissionRequested, item.IsAllowed, string.Join(", ", item.DenyReasons.Select(r => r.Reason)));
+		});
+
+		UsersStub.UsersStub_AddReputation(alice, 80, 70, 90, 60, (ulong)new DateTime(2020, 1, 1, 0, 0, 0, DateTimeKind.Utc).ToFileTimeUtc());
+		UsersStub.UsersStub_AddReputation(alice, 85, 75, 95, 65, (ulong)DateTime.UtcNow.ToFileTimeUtc());
+		ReputationService.GetReputationHistoryAsync(alice, op =>
+		{
+			foreach (var r in op.Result)
+				Console.WriteLine("   GetReputationHistoryAsync: {0} overall {1} fairplay {2} communications {3} content {4} on {5:yyyy-MM-dd}", r.XboxUserId, r.OverallReputation,
+					r.FairplayReputation, r.CommunicationsReputation, r.UserGeneratedContentReputation, r.DateCreated);
+		});
+		ReputationService.GetReputationHistoryAsyncEx(alice, (ulong)TimeSpan.FromDays(1).Ticks, op => Console.WriteLine("   GetReputationHistoryAsyncEx(1 day): {0} snapshot(s)", op.Result.Length));
+		ReputationService.SubmitReputationFeedbackAsync(alice, bobXuid, ReputationFeedbackType.PositiveHelpfulPlayer, "session-1", "great teammate", "clip-7",
+			op => Console.WriteLine("   SubmitReputationFeedbackAsync(Bob): succeeded {0}; recorded [{1}]", op.Succeeded, string.Join(" | ", UsersStub.GetFeedback(0))));
+		ReputationService.SubmitReputationFeedbackAsync(alice, "42", ReputationFeedbackType.FairPlayQuitter, "session-1", "left", "", op => Console.WriteLine("   SubmitReputationFeedbackAsync(unknown): succeeded {0}", op.Succeeded));
+		ReputationService.SubmitReputationFeedbackAsync(alice, bobXuid, ReputationFeedbackType.FairPlayKicked, "session-2", "", "", op => { throw new InvalidOperationException("callback failed"); });
+		Console.WriteLine("   A throwing callback was logged: {0}", UsersStub.GetLastLog().Split('\n')[0]);
+
 		UsersManager.Destroy();
 		UsersStub.UsersStub_SignIn(carol);
 		Console.WriteLine("1. Destroy: no event after it");
