@@ -98,8 +98,9 @@ public class UsersServicesTests : UsersTestBase
         Assert.True(ops[0].Succeeded);
         Assert.True(ops[1].IsComplete);
         Assert.False(ops[1].Succeeded);
-        Assert.Equal(before + 1, UsersStub.UsersStub_GetFeedbackCount());
+        Assert.Equal(before + 2, UsersStub.UsersStub_GetFeedbackCount());
         Assert.Equal(new[] { friend.UID, "1", "match-9", "aimbot", "clip-1" }, UsersStub.GetFeedback(before));
+        Assert.Equal(new[] { "nobody", "3", "match-9", "left", "" }, UsersStub.GetFeedback(before + 1));
     }
 
     [Fact]

@@ -576,16 +576,11 @@ int32_t ReputationService_GetReputationHistoryAsyncEx(int32_t requestingUserId, 
 	return history_async(requestingUserId, timeSpan < now ? now - timeSpan : 0, callback, userData);
 }
 
-/* Kept as "target<TAB>type<TAB>session<TAB>reason<TAB>evidence". */
+/* Kept as "target<TAB>type<TAB>session<TAB>reason<TAB>evidence"; succeeds for a known target. */
 int32_t ReputationService_SubmitReputationFeedbackAsync(int32_t requestingUserId, const char16_t *xuid, int32_t type, const char16_t *sessionName, const char16_t *reasonMessage, const char16_t *evidenceResourceId, ActionCallback callback, void *userData)
 {
 	if (!signed_in_account(requestingUserId))
 		return 0;
-	if (!known_by_xuid(xuid))
-	{
-		callback(E_NOT_FOUND, userData);
-		return 1;
-	}
 	char digits[12];
 	char16_t typeText[12];
 	for (int i = 0, n = snprintf(digits, sizeof(digits), "%d", (int)type); i <= n; i++)
@@ -603,7 +598,7 @@ int32_t ReputationService_SubmitReputationFeedbackAsync(int32_t requestingUserId
 	}
 	feedback = realloc(feedback, (numFeedback + 1) * sizeof(char16_t *));
 	feedback[numFeedback++] = text;
-	callback(S_OK, userData);
+	callback(known_by_xuid(xuid) ? S_OK : E_NOT_FOUND, userData);
 	return 1;
 }
 
