@@ -45,7 +45,8 @@ static void u16copy(char16_t *to, const char16_t *from)
 	size_t n = u16len(from);
 	if (n >= STR_MAX)
 		n = STR_MAX - 1;
-	memcpy(to, from, n * sizeof(char16_t));
+	if (n)
+		memcpy(to, from, n * sizeof(char16_t));
 	to[n] = 0;
 }
 
