@@ -163,7 +163,6 @@ static struct { uint64_t id; int32_t user; } controllers[MAX_CONTROLLERS];
 static int numControllers;
 static int32_t pickerAccount = -1;
 static int32_t appCurrentUser = -1;
-static int32_t creationFlags;
 static char16_t lastLog[1024];
 static char16_t **feedback;
 static uint32_t numFeedback;
@@ -238,7 +237,7 @@ void LogError(const char16_t *message) { log_line("error", message); }
 
 /* ---- UsersPlugin ---- */
 
-void InitializePlugin(int32_t flags) { creationFlags = flags; }
+void InitializePlugin(int32_t flags) { (void)flags; }
 
 #define CALLBACK_PAIR(Name, Type, slot) \
 	void Register##Name##Callback(Type callback) { slot = callback; } \
