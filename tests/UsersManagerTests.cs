@@ -203,7 +203,25 @@ public class UsersManagerTests : UsersTestBase
         Assert.Equal(new IntPtr(12), results[2].Item2);
         // The texture is free again for a new request
         Assert.True(UsersManager.GetGamerPictureAsync(user.Index, 64, new IntPtr(10), null));
+        // A request the plugin rejects leaves its texture free to be asked for again
+        Assert.False(UsersManager.GetGamerPictureAsync(user.Index, 64, IntPtr.Zero, null));
+        Assert.False(UsersManager.GetApplicationPictureAsync(user.Index, 64, IntPtr.Zero, null));
         Assert.Equal(new[] { 64, 208, 424, 1080 }, new[] { Picture.Size.Small, Picture.Size.Medium, Picture.Size.Large, Picture.Size.ExtraLarge }.Select(Picture.GetDimension));
+    }
+
+    [Fact]
+    public void PictureRequestsFromSeveralThreadsEachGetTheirResult()
+    {
+        User user = SignIn("Pictured");
+        int results = 0;
+        var threads = Enumerable.Range(1, 4).Select(t => new System.Threading.Thread(() =>
+        {
+            for (int i = 0; i < 20000; ++i)
+                UsersManager.GetGamerPictureAsync(user.Index, 64, new IntPtr(t * 100000 + i), (hr, tex, id) => System.Threading.Interlocked.Increment(ref results));
+        })).ToList();
+        threads.ForEach(t => t.Start());
+        threads.ForEach(t => t.Join());
+        Assert.Equal(80000, results);
     }
 
     [Fact]

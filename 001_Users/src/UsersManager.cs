@@ -569,8 +569,14 @@ public class UsersManager : IDisposable
     {
         // Dictionary.Add throws if the same texture already has a request waiting, so each texture
         // can have only one request in flight at a time.
-        ImageLoadingCallbacks.Add(texture, callback);
-        return UsersPlugin.GetGamerPictureAsync(idx, userPictureSize, texture, (OnPictureAsyncThunk));
+        lock (ImageLoadingCallbacks)
+            ImageLoadingCallbacks.Add(texture, callback);
+        if (UsersPlugin.GetGamerPictureAsync(idx, userPictureSize, texture, (OnPictureAsyncThunk)))
+            return true;
+        // A rejected request gets no result, so its entry is dropped to free the texture
+        lock (ImageLoadingCallbacks)
+            ImageLoadingCallbacks.Remove(texture);
+        return false;
     }
 
     /// <summary>
@@ -585,8 +591,13 @@ public class UsersManager : IDisposable
     /// <param name="callback">User's callback on success/failure. This should expect to run on another thread</param>
     static public bool GetApplicationPictureAsync(int idx, int userPictureSize, IntPtr texture, OnAsyncImageLoadedDelegate callback)
     {
-        ImageLoadingCallbacks.Add(texture, callback);
-        return UsersPlugin.GetApplicationPictureAsync(idx, userPictureSize, texture, (OnPictureAsyncThunk));
+        lock (ImageLoadingCallbacks)
+            ImageLoadingCallbacks.Add(texture, callback);
+        if (UsersPlugin.GetApplicationPictureAsync(idx, userPictureSize, texture, (OnPictureAsyncThunk)))
+            return true;
+        lock (ImageLoadingCallbacks)
+            ImageLoadingCallbacks.Remove(texture);
+        return false;
     }
 
     /// <summary>
@@ -644,11 +655,13 @@ public class UsersManager : IDisposable
     {
         // Unknown textures are ignored. The entry is removed before the handler runs, so the
         // handler can start a new request for the same texture.
-        if (ImageLoadingCallbacks.ContainsKey(texture))
+        OnAsyncImageLoadedDelegate handler;
+        bool known;
+        // Results may arrive on another thread while the main thread starts a request
+        lock (ImageLoadingCallbacks)
+            known = ImageLoadingCallbacks.TryGetValue(texture, out handler) && ImageLoadingCallbacks.Remove(texture);
+        if (known)
         {
-            var handler = ImageLoadingCallbacks[texture];
-            ImageLoadingCallbacks.Remove(texture);
-
             if(handler != null)
             {
                 handler(hresult, texture, userId);

@@ -340,6 +340,8 @@ int32_t RequestSignIn(int32_t options, uint64_t controllerId, SignInCompleteCall
 static int32_t picture_async(int32_t idx, void *texture, PictureCallback callback)
 {
 	int32_t id = user_at(idx);
+	if (texture == NULL)
+		return 0;
 	callback(id < 0 ? E_INVALIDARG : S_OK, texture, id);
 	return 1;
 }
