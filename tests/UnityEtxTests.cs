@@ -86,6 +86,13 @@ public class UnityEtxTests
         Assert.Contains("evt.AddParamUnicodeString(UserId);" + Environment.NewLine + "\t\t\tevt.AddParamGUID(PlayerSessionId);"
             + Environment.NewLine + "\t\t\tevt.AddParamInt8(Small);" + Environment.NewLine + "\t\t\tevt.AddParamUInt8(Tiny);"
             + Environment.NewLine + "\t\t\tevt.Send();", code);
+
+        var times = new XCEFile();
+        Assert.True(times.ParseXml("<EtxManifest><Events><Event Name=\"At\"><PartC Version=\"1\">"
+            + "<Field Name=\"F\" Type=\"FILETIME\" /><Field Name=\"S\" Type=\"SYSTEMTIME\" /></PartC></Event></Events></EtxManifest>"));
+        code = Generate(times);
+        Assert.Contains("public static void SendAt(DateTime F, DateTime S)", code);
+        Assert.Contains("evt.AddParamFileTime(F);" + Environment.NewLine + "\t\t\tevt.AddParamSystemTime(S);", code);
     }
 
     [Fact]

@@ -45,6 +45,9 @@ namespace UnityEtx
 					{"unicodestring", "string"},
 					{"string", "string"},
 					{"guid", "ref Guid"},
+					{"systemtime", "DateTime"},
+					{"filetime", "DateTime"},
+					{"address", "IntPtr"},
 				};
 
 				// Mapping from data platform field types to the names

@@ -447,9 +447,9 @@ namespace UnityEtx
 
 		public bool ParseXml( string xml )
 		{
-			// The text is turned back into bytes with Encoding.Default before parsing. Setting
+			// The text is read as it is, with no second decoding. Setting
 			// XmlResolver to null stops the reader from loading external entities or DTDs.
-			XmlTextReader textReader = new XmlTextReader(new MemoryStream(System.Text.Encoding.Default.GetBytes(xml)));
+			XmlTextReader textReader = new XmlTextReader(new StringReader(xml));
 			textReader.XmlResolver = null;
 			XmlReader reader = textReader;
 			var ctx = new ParserContext(Errors);
