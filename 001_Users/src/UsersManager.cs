@@ -659,7 +659,7 @@ public class UsersManager : IDisposable
         bool known;
         // Results may arrive on another thread while the main thread starts a request
         lock (ImageLoadingCallbacks)
-            known = ImageLoadingCallbacks.TryGetValue(texture, out handler) && ImageLoadingCallbacks.Remove(texture);
+            known = ImageLoadingCallbacks.Remove(texture, out handler);
         if (known)
         {
             if(handler != null)
