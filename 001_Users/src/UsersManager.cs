@@ -369,7 +369,7 @@ public class UsersManager : IDisposable
         int usersCount = Users.Count;
         for (int i = 0; i < usersCount; ++i)
         {
-            if ((Users[i]).Id == id)
+            if (Users[i].Id == id)
                 return Users[i];
         }
         return null;
@@ -383,7 +383,7 @@ public class UsersManager : IDisposable
         int usersCount = Users.Count;
         for (int i = 0; i < usersCount; ++i)
         {
-            if ((Users[i]).Index == idx)
+            if (Users[i].Index == idx)
                 return Users[i];
         }
         return null;
@@ -405,7 +405,7 @@ public class UsersManager : IDisposable
         int usersCount = Users.Count;
         for (int i = 0; i < usersCount; ++i)
         {
-            if ((Users[i]).Id == id)
+            if (Users[i].Id == id)
                 return i;
         }
         return -1;
@@ -454,16 +454,14 @@ public class UsersManager : IDisposable
         int numUsers = NumUsers;
         for (int i = 0; i < numUsers; ++i)
         {
-            User newUser = new User(i);
-            Users.Add(newUser);
+            Users.Add(new User(i));
         }
     }
 
     public static void UpdateUserListNonDestructively()
     {
-        int i;
         // Walks backwards so RemoveAt does not shift entries that have not been checked yet.
-        for (i = Users.Count - 1; i >= 0; --i)
+        for (int i = Users.Count - 1; i >= 0; --i)
         {
             // Ids stay the same for the app's lifetime while indices move, so each user's index is
             // looked up again from its id.
@@ -571,7 +569,7 @@ public class UsersManager : IDisposable
         // can have only one request in flight at a time.
         lock (ImageLoadingCallbacks)
             ImageLoadingCallbacks.Add(texture, callback);
-        if (UsersPlugin.GetGamerPictureAsync(idx, userPictureSize, texture, (OnPictureAsyncThunk)))
+        if (UsersPlugin.GetGamerPictureAsync(idx, userPictureSize, texture, OnPictureAsyncThunk))
             return true;
         // A rejected request gets no result, so its entry is dropped to free the texture
         lock (ImageLoadingCallbacks)
@@ -593,7 +591,7 @@ public class UsersManager : IDisposable
     {
         lock (ImageLoadingCallbacks)
             ImageLoadingCallbacks.Add(texture, callback);
-        if (UsersPlugin.GetApplicationPictureAsync(idx, userPictureSize, texture, (OnPictureAsyncThunk)))
+        if (UsersPlugin.GetApplicationPictureAsync(idx, userPictureSize, texture, OnPictureAsyncThunk))
             return true;
         lock (ImageLoadingCallbacks)
             ImageLoadingCallbacks.Remove(texture);
@@ -635,8 +633,8 @@ public class UsersManager : IDisposable
     public static User GetAppCurrentUser()
     {
         // The plugin returns an id, not an index, which is why the lookup is FindUserById.
-        int idx = UsersPlugin.GetAppCurrentUserId();
-        return FindUserById(idx);
+        int id = UsersPlugin.GetAppCurrentUserId();
+        return FindUserById(id);
     }
 
     void PlatformSpecificInit()
