@@ -249,14 +249,14 @@ namespace UnityEtx
 		}
 
 		// parse the fields in the part 
-		bool ProcessFields(ParserContext ctx, XmlReader reader, string parentElement)
+		bool ProcessFields(ParserContext ctx, XmlReader reader, string name)
 		{
-			// Despite its name, parentElement holds the name of the child element just found. Only
-			// Field children are kept, and any other element is skipped without error.
-			if (parentElement == "Field")
+			// name is the child element just found. Only Field children are kept, and any other
+			// element is skipped without error.
+			if (name == "Field")
 			{
 				XCEField field = new XCEField();
-				if (!field.Parse(ctx, reader, parentElement))
+				if (!field.Parse(ctx, reader, name))
 				{
 					ctx.Errors.Add("Failed to parse field");
 					return false;
@@ -299,11 +299,11 @@ namespace UnityEtx
             IsLengthField = false;
         }
 
-        public XCEField(string name, EtxFieldType typeName, string desc)
+        public XCEField(string name, EtxFieldType type, string desc)
         {
             IsLengthField = false;
             Name = name;
-			Type = typeName;
+			Type = type;
 
             if (desc != null)
             {
@@ -451,11 +451,10 @@ namespace UnityEtx
 			// XmlResolver to null stops the reader from loading external entities or DTDs.
 			XmlTextReader textReader = new XmlTextReader(new StringReader(xml));
 			textReader.XmlResolver = null;
-			XmlReader reader = textReader;
 			var ctx = new ParserContext(Errors);
 
 			// Get first element.  Start at the root
-			return ProcessElements(ctx, reader, "EtxManifest", ProcessElement); 
+			return ProcessElements(ctx, textReader, "EtxManifest", ProcessElement); 
 
 		}
 
@@ -666,7 +665,7 @@ namespace UnityEtx
 			if ("SystemDefault" == val) return EtxPopulationSample.UseSystemPopulationSample;
 
 			// otherwise we have a number
-			return (EtxPopulationSample)(UInt32)Convert.ToUInt32(val);
+			return (EtxPopulationSample)Convert.ToUInt32(val);
 		}
 
 		// The reader will be positioned on top of the <DefaultSettings> element
